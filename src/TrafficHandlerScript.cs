@@ -1,0 +1,34 @@
+using UnityEngine;
+using SWS;
+/// <summary>
+/// Sensor on a traffic car. It pauses the parent's spline movement while the player or other
+/// traffic is inside and resumes on exit.
+/// </summary>
+public class TrafficHandlerScript : MonoBehaviour
+{
+
+    public splineMove sm;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // The splineMove must be on the direct parent.
+        sm = transform.parent.gameObject.GetComponent<splineMove>();
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.tag.Equals("Player")||other.gameObject.tag.Equals("Traffic"))
+        {
+            
+            sm.Pause();
+        }
+    }
+    private void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.tag.Equals("Player") || other.gameObject.tag.Equals("Traffic"))
+        {
+            
+            sm.Resume();
+        }
+    }
+}
