@@ -34,6 +34,7 @@ public class BusDamageManager : MonoBehaviour
             }
             else
             {
+                fillingImage.fillAmount = 0;
                 // Raised on every Traffic hit once Health is zero or below, not only on the first.
                 OnHealthLose();
             }

@@ -29,6 +29,7 @@ public class GamePlayScript : MonoBehaviour
     public GameObject dummyCam;
     public GameObject train, traincamera,tunnel;
     private bool levelEnded;
+    private IEnumerator timer;
 
     /// <summary>
     /// These are static events, so each += needs the matching -= in OnDisable. Otherwise a reloaded
@@ -106,7 +107,7 @@ public class GamePlayScript : MonoBehaviour
         ObjectiveText.text = GameConstants.ObjectiveStrings[GameConstants.currentLevelNumber - 1];
         // WaitForSeconds uses scaled time, so the countdown halts while a dialogue holds timeScale
         // at 0.
-        StartCoroutine(showTime());
+        StartCoroutine(timer = showTime());
 
     }
     public void ShowObjectiveDialogue()
@@ -150,7 +151,7 @@ public class GamePlayScript : MonoBehaviour
         }
         else
         {
-            StartCoroutine(showTime());
+            StartCoroutine(timer = showTime());
         }
 
     }
@@ -283,7 +284,8 @@ public class GamePlayScript : MonoBehaviour
     /// </summary>
     public void LevelCompleted()
     {
-        
+        // The countdown stops here, or it could fail the level during the ending.
+        StopCoroutine(timer);
         if (GameConstants.currentLevelNumber==7)
         {
             train.SetActive(true);

@@ -8,6 +8,8 @@ public class TrafficHandlerScript : MonoBehaviour
 {
 
     public splineMove sm;
+    // Player and traffic inside; the path resumes when the last one leaves.
+    private int inside;
     // Start is called before the first frame update
     void Start()
     {
@@ -19,7 +21,7 @@ public class TrafficHandlerScript : MonoBehaviour
     {
         if (other.gameObject.tag.Equals("Player")||other.gameObject.tag.Equals("Traffic"))
         {
-            
+            inside++;
             sm.Pause();
         }
     }
@@ -27,8 +29,10 @@ public class TrafficHandlerScript : MonoBehaviour
     {
         if (other.gameObject.tag.Equals("Player") || other.gameObject.tag.Equals("Traffic"))
         {
-            
-            sm.Resume();
+            if (--inside == 0)
+            {
+                sm.Resume();
+            }
         }
     }
 }

@@ -149,6 +149,8 @@ public class GamePlayTests : SceneTest
     {
         Build(7);
         Play();
+        // 10 s left on the clock: the countdown must not fail the level during the cutscene.
+        GamePlayScene.Run(110);
         game.LevelCompleted();
         Assert.True(game.train.activeSelf && game.traincamera.activeSelf && game.tunnel.activeSelf);
         foreach (string hidden in new[] { "Players", "RCC_Car Camera", "camera", "horn", "Info", "Gas", "Brake", "Left", "Right" })
@@ -165,6 +167,7 @@ public class GamePlayTests : SceneTest
         Assert.False(game.LevelCompleteDialogue.activeSelf);
         GamePlayScene.Run(0.4f);
         Assert.True(game.LevelCompleteDialogue.activeSelf);
+        Assert.False(game.LevelFailDialogue.activeSelf);
     }
 
     [Fact]
